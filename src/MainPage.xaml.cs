@@ -190,7 +190,7 @@ namespace BaiduTranslation
         /// <param name="e"></param>
         private void Menu_About_Click(object sender, EventArgs e)
         {
-           
+            NavigationService.Navigate(new Uri("/AboutPage.xaml", UriKind.Relative));
         }
         #endregion
 

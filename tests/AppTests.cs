@@ -96,4 +96,36 @@ public class AppTests
         Assert.Contains("[系统消息] ", screen.ToString());
         Assert.Equal("", Find<TextBox>("txtResult").Text);
     }
+
+    [Fact]
+    public void SmsComposerGetsTheResult()
+    {
+        Find<TextBox>("txtResult").Text = "你好\n";
+        Phone.Touch(app, "短信");
+
+        Assert.Contains("[SMS] 你好\n", screen.ToString());
+    }
+
+    [Fact]
+    public void EmailComposerGetsTheSubjectAndTheResult()
+    {
+        Find<TextBox>("txtResult").Text = "你好\n";
+        Phone.Touch(app, "邮件");
+
+        Assert.Contains("[Email] 百度翻译\n你好\n", screen.ToString());
+    }
+
+    [Fact]
+    public void AboutOpensAndBackReturnsToTheMainPage()
+    {
+        var main = app.RootFrame.Content;
+        Phone.Touch(app, "txtContent=hello");
+        Phone.Touch(app, "关于");
+        Assert.IsType<AboutPage>(app.RootFrame.Content);
+        Assert.Equal("关于", Find<TextBlock>("PageTitle").Text);
+
+        Assert.True(Phone.Touch(app, "back"));
+        Assert.Same(main, app.RootFrame.Content);
+        Assert.Equal("hello", Find<TextBox>("txtContent").Text);
+    }
 }
