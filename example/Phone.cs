@@ -37,13 +37,15 @@ public static class Phone
         var page = app.RootFrame.Content;
         int eq = line.IndexOf('=');
         object target = eq > 0 ? page.FindName(line.Substring(0, eq)) : null;
-        if (line == "back" && !app.RootFrame.CanGoBack)
-        {
-            PhoneApplicationService.Current.OnClosing();
-            return false;
-        }
         if (line == "back")
+        {
+            if (!app.RootFrame.CanGoBack)
+            {
+                PhoneApplicationService.Current.OnClosing();
+                return false;
+            }
             app.RootFrame.GoBack();
+        }
         else if (target is TextBox box)
             box.Text = line.Substring(eq + 1).Replace("\\n", "\n");
         else if (target is ListPicker picker)
